@@ -62,7 +62,7 @@ namespace AxXtremeCommandBars
         private readonly List<CommandBarControl> _controls = new List<CommandBarControl>();
         private readonly ToolStrip _bar = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Visible = false };
         private readonly TabControl _tabs = new TabControl { Dock = DockStyle.Top, Height = 60, Visible = false };
-        private readonly ToolStrip _workspace = new ToolStrip { GripStyle = ToolStripGripStyle.Hidden, Visible = false };
+        private readonly ToolStrip _workspace = new ToolStrip { Name = "TabWorkspace", GripStyle = ToolStripGripStyle.Hidden, Visible = false };
         private readonly StatusStrip _status = new StatusStrip();
         private RibbonBar _ribbon;
 
