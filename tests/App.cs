@@ -112,7 +112,7 @@ namespace Email2SMS.Tests
     }
 
     /// <summary>
-    /// While it lives, each modal dialog that opens is recorded and closed; the first is handed to
+    /// While it lives, each modal dialog that opens is recorded, closed and at last disposed; the first is handed to
     /// act before, and what act throws is thrown again by Dispose.
     /// </summary>
     sealed class Dialogs : IDisposable
@@ -148,6 +148,8 @@ namespace Email2SMS.Tests
         public void Dispose()
         {
             _timer.Dispose();
+            // Mono's finalizer fails on an undisposed dialog that has an owner.
+            Seen.ForEach(dialog => dialog.Dispose());
             if (_error != null) throw new Exception("in a dialog", _error);
         }
     }

@@ -114,15 +114,13 @@ namespace Email2SMS.Tests
                 Assert.True(a.Top != b.Top && a.Left != b.Left);
 
                 // F5 refreshes the form last opened.
-                Form list;
                 using (var dialogs = new Dialogs())
                 {
                     App.Click(form, "Email to SMS");
-                    list = dialogs.Seen.Single();
+                    App.Sql("insert into email (email) values ('new@example.com')");
+                    App.Call(form, "OnKeyDown", new KeyEventArgs(Keys.F5));
+                    Assert.Equal(new object[] { "new@example.com" }, App.Get<ListBox>(dialogs.Seen.Single(), "lstEmail").Items.Cast<object>());
                 }
-                App.Sql("insert into email (email) values ('new@example.com')");
-                App.Call(form, "OnKeyDown", new KeyEventArgs(Keys.F5));
-                Assert.Equal(new object[] { "new@example.com" }, App.Get<ListBox>(list, "lstEmail").Items.Cast<object>());
 
                 App.Click(form, "Exit");
                 Assert.True(form.IsDisposed);
