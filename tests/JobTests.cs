@@ -136,7 +136,8 @@ namespace Email2SMS.Tests
             {
                 App.Click(form, "About");
                 var about = Assert.IsType<FrmAbout>(dialogs.Seen.Single());
-                Assert.Contains(about.Controls.Cast<Control>(), c => c.Text == "Version " + Application.ProductVersion);
+                string version = typeof(FrmAbout).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion;
+                Assert.Contains(about.Controls.Cast<Control>(), c => c.Text == "Version " + version);
             }
         }
 
