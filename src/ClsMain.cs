@@ -85,7 +85,7 @@ namespace Email2SMS
                 {
                     return String.Empty;
                 }
-                finally { }
+                finally { sk1.Close(); }
             }
         }
 
@@ -96,8 +96,8 @@ namespace Email2SMS
                 RegistryKey rk = baseRegistryKey;
                 // CreateSubKey opens the subkey for writing and creates it if absent, so the first
                 // write also creates the per-application key.
-                RegistryKey sk1 = rk.CreateSubKey(subKey);
-                sk1.SetValue(keyname, value);
+                using (RegistryKey sk1 = rk.CreateSubKey(subKey))
+                    sk1.SetValue(keyname, value);
                 return true;
             }
             catch
@@ -115,11 +115,11 @@ namespace Email2SMS
                 // Because CreateSubKey creates the key, deleting a value also leaves an empty
                 // subkey behind. DeleteValue throws when the name is absent, so a missing value
                 // returns false.
-                RegistryKey sk1 = rk.CreateSubKey(subKey);
-                if (sk1 == null)
-                    return true;
-                else
-                    sk1.DeleteValue(keyname);
+                using (RegistryKey sk1 = rk.CreateSubKey(subKey))
+                    if (sk1 == null)
+                        return true;
+                    else
+                        sk1.DeleteValue(keyname);
                 return true;
             }
             catch
@@ -137,6 +137,7 @@ namespace Email2SMS
                 RegistryKey sk1 = rk.OpenSubKey(subKey);
                 if (sk1 != null)
                 {
+                    sk1.Close();
                     // The existence check keeps DeleteSubKeyTree from throwing on an absent key,
                     // so deleting a tree that is not there still returns true.
                     rk.DeleteSubKeyTree(subKey);
@@ -156,11 +157,11 @@ namespace Email2SMS
             try
             {
                 RegistryKey rk = baseRegistryKey;
-                RegistryKey sk1 = rk.OpenSubKey(subKey);
-                if (sk1 != null)
-                {
-                    return sk1.SubKeyCount;
-                }
+                using (RegistryKey sk1 = rk.OpenSubKey(subKey))
+                    if (sk1 != null)
+                    {
+                        return sk1.SubKeyCount;
+                    }
 
                 return 0;
             }
@@ -176,11 +177,11 @@ namespace Email2SMS
             try
             {
                 RegistryKey rk = baseRegistryKey;
-                RegistryKey sk1 = rk.OpenSubKey(subKey);
-                if (sk1 != null)
-                {
-                    return sk1.ValueCount;
-                }
+                using (RegistryKey sk1 = rk.OpenSubKey(subKey))
+                    if (sk1 != null)
+                    {
+                        return sk1.ValueCount;
+                    }
                 return 0;
             }
             catch
@@ -313,7 +314,7 @@ namespace Email2SMS
         }
         
         private static string _pop3servername = string.Empty;
-        private static int _pop3serverport = 25;
+        private static int _pop3serverport = 110;
         private static bool _pop3usessl = false;
         private static string _pop3username = string.Empty;
         private static string _pop3userpassword = string.Empty;
@@ -618,6 +619,7 @@ namespace Email2SMS
                 string[] split = this.stringtoArray(_gsmmodemparams, ",");
                 string COM = split[0];
                 string speed = split[1];
+                this.gsmDeviceConnected = false;
                 gsmDevice.License("Sample Licensee", "YOUR-LICENSE-KEY", "PROFESSIONAL-DISTRIBUTION");
                 bool licenced;
                 licenced = gsmDevice.IsLicensed;
@@ -641,7 +643,7 @@ namespace Email2SMS
                 GSMDeviceConnet = gsmDevice.OpenCOMPort();
                 string _smsc;
                 // SMSC and signal strength are read only after OpenCOMPort. The connected flag is
-                // stored last, so an exception in these reads leaves it unchanged.
+                // stored last, so an exception in these reads leaves it false.
                 _smsc = gsmDevice.SMSC;
                 int signalstrength;
                 signalstrength = gsmDevice.SignalStrength;

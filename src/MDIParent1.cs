@@ -116,9 +116,9 @@ namespace Email2SMS
 
                 timer1.Enabled = true;
             }
-            catch
+            catch (Exception ex)
             {
-                
+                clsMain.Message(ex.Message);
             }
             finally 
             {  
@@ -292,8 +292,9 @@ namespace Email2SMS
                 this.Refresh();
 
             }
-            catch
+            catch (Exception ex)
             { 
+                clsMain.Message(ex.Message);
             }
             finally
             {

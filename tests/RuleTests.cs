@@ -35,7 +35,7 @@ namespace Email2SMS.Tests
             clsMain.gsmModemParameters = "COM3,fast";
             clsMain.setModemProperties();
             Assert.Equal(0, clsMain.gsmDevice.SMSInterval);
-            Assert.True(clsMain.gsmDeviceConnected);
+            Assert.False(clsMain.gsmDeviceConnected);
         }
 
         [Fact]
