@@ -24,7 +24,7 @@ namespace Email2SMS
         private static XtremeCommandBars.CommandBarControl _xtremecommandbarcontrol;
         private static SQLiteConnection _sqliteconnection;
         private static GSMSMS _gsmDevice;
-        private static string[] _comport;
+        private static string[] _comports;
 
         private string _subkey = @"Software\Microsoft\Active Setup\Installed Components\";
         private RegistryKey regkey = Registry.CurrentUser;
@@ -363,7 +363,7 @@ namespace Email2SMS
             set { _pop3activate = value; }
         }
         
-        private static string _autorespindersubject = string.Empty;
+        private static string _autorespondersubject = string.Empty;
         private static string _autoresponderbody = string.Empty;
         private static bool _autoresponderIsText = false;
         private static bool _autoresponderIsHTML = false;
@@ -373,8 +373,8 @@ namespace Email2SMS
         
         public string autoresponderSubject
         {
-            get { return _autorespindersubject; }
-            set { _autorespindersubject = value; }
+            get { return _autorespondersubject; }
+            set { _autorespondersubject = value; }
         }
         
         public string autoresponderBody
@@ -443,8 +443,8 @@ namespace Email2SMS
         
         public string[] comPorts
         {
-            get { return _comport; }
-            set { _comport = value; }
+            get { return _comports; }
+            set { _comports = value; }
         }
 
         private static int _waitsec = 5;
@@ -639,8 +639,8 @@ namespace Email2SMS
                 gsmDevice.SMSInterval = this.waitSec;
                 gsmDevice.SMSRetry = 5;
                 gsmDevice.Timeout = 30;
-                bool GSMDeviceConnet;
-                GSMDeviceConnet = gsmDevice.OpenCOMPort();
+                bool portOpened;
+                portOpened = gsmDevice.OpenCOMPort();
                 string _smsc;
                 // SMSC and signal strength are read only after OpenCOMPort. The connected flag is
                 // stored last, so an exception in these reads leaves it false.
@@ -648,7 +648,7 @@ namespace Email2SMS
                 int signalstrength;
                 signalstrength = gsmDevice.SignalStrength;
                 this.gsmSMSC = _smsc;
-                this.gsmDeviceConnected = GSMDeviceConnet;
+                this.gsmDeviceConnected = portOpened;
             }
             catch(InvalidCastException){}
             catch(NullReferenceException){}
@@ -742,12 +742,12 @@ namespace Email2SMS
             string retvalue = string.Empty;
             string _xkey = string.Empty;
 
-            ClsCrypt xEC = new ClsCrypt();
-            xEC.Keyword = "YOUR-CONFIG-KEYWORD";
-            xEC.AsHex = true;
+            ClsCrypt crypt = new ClsCrypt();
+            crypt.Keyword = "YOUR-CONFIG-KEYWORD";
+            crypt.AsHex = true;
             // Keys are stored encrypted as hex, so lookups must encrypt the plain name with the
             // same keyword before searching; the stored value is decrypted the same way.
-            xEC.Encrypt(key, ref _xkey);
+            crypt.Encrypt(key, ref _xkey);
             
             try
             {
@@ -769,7 +769,7 @@ namespace Email2SMS
                             {
                                 string value = dr.GetString(dr.GetOrdinal("value"));
                                 object d = string.Empty;
-                                xEC.Decrypt(value, ref d);
+                                crypt.Decrypt(value, ref d);
                                 retvalue = (string)d;
                             }
                         }
@@ -783,7 +783,7 @@ namespace Email2SMS
             catch { }
             finally {}
 
-            xEC = null;
+            crypt = null;
             return retvalue;
         }
         

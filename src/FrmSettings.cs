@@ -91,11 +91,11 @@ namespace Email2SMS
             string _xkey = string.Empty;
             string _xvalue = string.Empty;
 
-            ClsCrypt xEC = new ClsCrypt();
-            xEC.Keyword = "YOUR-CONFIG-KEYWORD";
-            xEC.AsHex = true;
-            xEC.Encrypt(key, ref _xkey);
-            xEC.Encrypt(value, ref _xvalue);
+            ClsCrypt crypt = new ClsCrypt();
+            crypt.Keyword = "YOUR-CONFIG-KEYWORD";
+            crypt.AsHex = true;
+            crypt.Encrypt(key, ref _xkey);
+            crypt.Encrypt(value, ref _xvalue);
 
             if (!clsMain.isConfig(_xkey))
                 clsMain.addConfig(_xkey, _xvalue);

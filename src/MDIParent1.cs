@@ -22,7 +22,7 @@ namespace Email2SMS
         private const int ID_ABOUT = 102;
         private const int TAB_HOME = 200;
         private const int TAB_HOME_SUB = 201;
-        private const int E2S = 203;
+        private const int ID_EMAIL2SMS = 203;
         private const int ID_STATUS = 302;
         private const int ID_WORKSPACE = 303;
         private const int ID_SETTINGS = 305;
@@ -154,7 +154,7 @@ namespace Email2SMS
             tab = oRibbonBar.InsertTab(0, "&Home");
             tab.Id = TAB_HOME;
             group = tab.Groups.AddGroup("Data",TAB_HOME_SUB);           
-            group.Add(XTPControlType.xtpControlButton, E2S, "Email to SMS", false, false);
+            group.Add(XTPControlType.xtpControlButton, ID_EMAIL2SMS, "Email to SMS", false, false);
 
             // Show group
             group1 = tab.Groups.AddGroup("Show/Hide", TAB_HOME_SUB+100);                       
@@ -215,7 +215,7 @@ namespace Email2SMS
                         frm = new FrmSettings();
                         frm.ShowDialog();
                         break;
-                    case E2S:
+                    case ID_EMAIL2SMS:
                         frm = new FrmEmail2SMS();
                         frm.ShowDialog();
                         break;                       
