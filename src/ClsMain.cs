@@ -64,7 +64,6 @@ namespace Email2SMS
 
         public string readKey(string keyname)
         {
-            RegistryKey rk = baseRegistryKey;
             // OpenSubKey opens read-only and returns null when the subkey is absent, which is
             // reported as an empty string rather than an error.
             RegistryKey sk1 = baseRegistryKey.OpenSubKey(subKey);
@@ -609,14 +608,11 @@ namespace Email2SMS
         {
             try
             {
-                string _gsmmodemparams;
-                _gsmmodemparams = this.gsmModemParameters;
-            
                 // The parameters must have the form "port,baud", for example "COM3,9600". Without
                 // a comma nothing is changed, and the connected flag keeps its earlier value.
-                if(_gsmmodemparams.IndexOf(",") < 0)
+                if(this.gsmModemParameters.IndexOf(",") < 0)
                     return;
-                string[] split = this.stringtoArray(_gsmmodemparams, ",");
+                string[] split = this.stringtoArray(this.gsmModemParameters, ",");
                 string COM = split[0];
                 string speed = split[1];
                 this.gsmDeviceConnected = false;
@@ -639,15 +635,12 @@ namespace Email2SMS
                 gsmDevice.SMSInterval = this.waitSec;
                 gsmDevice.SMSRetry = 5;
                 gsmDevice.Timeout = 30;
-                bool portOpened;
-                portOpened = gsmDevice.OpenCOMPort();
-                string _smsc;
+                bool portOpened = gsmDevice.OpenCOMPort();
                 // SMSC and signal strength are read only after OpenCOMPort. The connected flag is
                 // stored last, so an exception in these reads leaves it false.
-                _smsc = gsmDevice.SMSC;
-                int signalstrength;
-                signalstrength = gsmDevice.SignalStrength;
-                this.gsmSMSC = _smsc;
+                string smsc = gsmDevice.SMSC;
+                int signalstrength = gsmDevice.SignalStrength;
+                this.gsmSMSC = smsc;
                 this.gsmDeviceConnected = portOpened;
             }
             catch(InvalidCastException){}
@@ -783,7 +776,6 @@ namespace Email2SMS
             catch { }
             finally {}
 
-            crypt = null;
             return retvalue;
         }
         
@@ -1049,48 +1041,40 @@ namespace Email2SMS
 
         public string getCurrentDate()
         {
-            // The date is turned into culture-formatted text and parsed back before formatting, so
-            // the result is yyyy-MM-dd, for example 2024-03-05.
-            string _xdate = string.Format("{0:yyyy-MM-dd}", Convert.ToDateTime(DateTime.Today.ToString()));
-            return _xdate;
+            // The result is yyyy-MM-dd, for example 2024-03-05.
+            return string.Format("{0:yyyy-MM-dd}", DateTime.Today);
         }
 
         public string getCurrentTime()
         {
-            string _xdate = string.Format("{0:HH:mm}", Convert.ToDateTime(DateTime.Now.ToString()));
-            return _xdate;
+            return string.Format("{0:HH:mm}", DateTime.Now);
         }
 
         public DateTime getDate_YYYYMMDD(DateTime cdate)
         {
-            DateTime _xdate = Convert.ToDateTime(string.Format("{0:yyyy-MM-dd}", Convert.ToDateTime(cdate)));
-            return _xdate;
+            return Convert.ToDateTime(string.Format("{0:yyyy-MM-dd}", cdate));
         }
 
         public string get_YYYYMMDD(DateTime cdate)
         {
-            string _xdate = string.Format("{0:yyyy-MM-dd}", Convert.ToDateTime(cdate));
-            return _xdate;
+            return string.Format("{0:yyyy-MM-dd}", cdate);
         }
 
         public string getDateFormat(DateTime cdate)
         {
             // MMM follows the current culture, so the month abbreviation depends on the system
             // locale.
-            string _xdate = string.Format("{0:dd-MMM-yyyy}", Convert.ToDateTime(cdate));
-            return _xdate;
+            return string.Format("{0:dd-MMM-yyyy}", cdate);
         }
 
         public string getTimeFormat(DateTime ctime)
         {
-            string _xtime = string.Format("{0:HH:mm}", Convert.ToDateTime(ctime));
-            return _xtime;
+            return string.Format("{0:HH:mm}", ctime);
         }
 
         public string getCurrentSystemDateTime()
         {
-            string _xdate = string.Format("{0:dd-MMM-yyyy}", Convert.ToDateTime(DateTime.Today.ToString())) + " " + string.Format("{0:HH:mm}", Convert.ToDateTime(DateTime.Now.ToString()));
-            return _xdate;
+            return string.Format("{0:dd-MMM-yyyy}", DateTime.Today) + " " + string.Format("{0:HH:mm}", DateTime.Now);
         }
 
         #endregion

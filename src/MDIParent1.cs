@@ -139,7 +139,7 @@ namespace Email2SMS
 
             oRibbonBar = CommandBars.AddRibbonBar("The Ribbon");
 
-            oRibbonBar.EnableDocking((XTPToolBarFlags)(XTPToolBarFlags.xtpFlagStretched));
+            oRibbonBar.EnableDocking(XTPToolBarFlags.xtpFlagStretched);
 
             // Add Backsatge (Start up) menu
             CommandBarPopup pControl = oRibbonBar.AddSystemButton();
@@ -245,8 +245,7 @@ namespace Email2SMS
                         LayoutMdi(MdiLayout.Cascade);
                         break;
                     case ID_REFRESH:                        
-                        MethodInfo mi2 = frm.GetType().GetMethod("DoRefresh");
-                        object o2 = mi2.Invoke(frm, null);
+                        frm.GetType().GetMethod("DoRefresh").Invoke(frm, null);
                         break;
                     case ID_SAVE:
                         DialogResult res = clsMain.Confirmation("Send Broadcast Email Now?");
@@ -274,8 +273,7 @@ namespace Email2SMS
                          res = clsMain.Confirmation("Print Data?");
                         if (res == System.Windows.Forms.DialogResult.Yes)
                         {
-                            MethodInfo mi = frm.GetType().GetMethod("DoPrint");
-                            object o = mi.Invoke(frm, null);
+                            frm.GetType().GetMethod("DoPrint").Invoke(frm, null);
                         }                         
                         break;
                     case ID_CLOSEALL:
